@@ -281,7 +281,8 @@ namespace Emoji_Master
                 // a repeated name.
                 this.filters.Add(name);
                 this.filters_name.Add(name, title);
-                Bitmap bmp = (Bitmap)Image.FromFile(dir + "\\icon.png");
+                // Image.FromFile takes no backslash path under Mono, so the separator is made native.
+                Bitmap bmp = (Bitmap)Image.FromFile((dir + "\\icon.png").Replace('\\', Path.DirectorySeparatorChar));
                 this.filters_icon.Add(name, bmp);
 
                 // load all data
@@ -335,7 +336,7 @@ namespace Emoji_Master
                 {
                     throw new FileNotFoundException("Couldn't find file - "+ img_name);
                 }
-                Bitmap img = (Bitmap)Image.FromFile(img_name);
+                Bitmap img = (Bitmap)Image.FromFile(img_name.Replace('\\', Path.DirectorySeparatorChar));
                 // A key repeated in sorting.txt throws here, because Dictionary.Add rejects
                 // duplicates.
                 title.Add(name, Ntitle);

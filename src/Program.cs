@@ -24,20 +24,8 @@ namespace Emoji_Master
                 {
                     Application.EnableVisualStyles();
                     Application.SetCompatibleTextRenderingDefault(false);
-                    // The splash runs its own message loop on a separate thread, so it keeps
-                    // painting while Form1 is built and loaded on the main thread.
-                    Thread newWindowThread = new Thread(new ThreadStart(() =>
-                    {
-                        splashForm = new FormSplash();
-                        Application.Run(splashForm);
-                    }));
-                    // Windows Forms needs an STA thread, and a new thread is MTA unless this is
-                    // set before Start.
-                    newWindowThread.SetApartmentState(ApartmentState.STA);
-                    newWindowThread.Start();
-
                     // Form1 receives the splash thread.
-                    Application.Run(new Form1(newWindowThread));
+                    Application.Run(new Form1(StartSplash()));
                 }
                 else
                 {
@@ -51,6 +39,28 @@ namespace Emoji_Master
                 MessageBox.Show(new Form { TopMost = true }, ex.Message, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Application.Exit();
             }
+        }
+
+        /// <summary>
+        /// Starts the splash form on a thread of its own and returns that thread.
+        /// </summary>
+        internal static Thread StartSplash()
+        {
+            // Under Mono, two threads building their first forms at once can crash libgdiplus: a
+            // form built here first sets up its fonts on this thread alone.
+            new Form().Dispose();
+            // The splash runs its own message loop on a separate thread, so it keeps
+            // painting while Form1 is built and loaded on the main thread.
+            Thread newWindowThread = new Thread(new ThreadStart(() =>
+            {
+                splashForm = new FormSplash();
+                Application.Run(splashForm);
+            }));
+            // Windows Forms needs an STA thread, and a new thread is MTA unless this is
+            // set before Start.
+            newWindowThread.SetApartmentState(ApartmentState.STA);
+            newWindowThread.Start();
+            return newWindowThread;
         }
     }
     public enum EmoClass

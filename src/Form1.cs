@@ -12,6 +12,7 @@ namespace Emoji_Master
     {
         internal EmoDB db = new EmoDB();
         internal Button[] buttonArr = new Button[49];
+        internal Label pageLabel = new Label { Bounds = new Rectangle(180, 310, 206, 28), TextAlign = ContentAlignment.MiddleCenter };
 
         public Form1(Thread splashThread)
         {
@@ -23,12 +24,21 @@ namespace Emoji_Master
             this.ClientSize = new Size(440, 372);
             for (int i = 0; i < buttonArr.Length; i++)
             {
-                buttonArr[i] = AddButton("emoji" + i, 136 + i % 7 * 42, 8 + i / 7 * 42, 40, 40, null);
+                buttonArr[i] = AddButton("emoji" + i, "", 136 + i % 7 * 42, 8 + i / 7 * 42, 40, 40, null);
                 buttonArr[i].BackgroundImageLayout = ImageLayout.Center;
                 buttonArr[i].Tag = i;
             }
+            int y = 8;
+            foreach (EmoClass emoClass in Enum.GetValues(typeof(EmoClass)))
+            {
+                AddButton(emoClass.ToString(), emoClass.ToString(), 8, y, 120, 28, (s, e) => { db.curr_class = emoClass; ShowPage(1); });
+                y += 32;
+            }
+            AddButton("previous", "<", 136, 310, 40, 28, (s, e) => ShowPage(db.curr_page - 1));
+            AddButton("next", ">", 390, 310, 40, 28, (s, e) => ShowPage(db.curr_page + 1));
+            this.Controls.Add(pageLabel);
             db.Init();
-            db.Update(buttonArr);
+            ShowPage(1);
 
             // The splash may not have its window yet: wait for it, then close it on its own thread.
             while (splashThread.IsAlive && (Program.splashForm == null || !Program.splashForm.IsHandleCreated))
@@ -42,9 +52,21 @@ namespace Emoji_Master
             splashThread.Join();
         }
 
-        Button AddButton(string name, int x, int y, int width, int height, EventHandler click)
+        // Shows that page of the current category and filter; a page out of 1 .. total_page changes nothing.
+        void ShowPage(int page)
         {
-            Button b = new Button { Name = name, Bounds = new Rectangle(x, y, width, height) };
+            if (page < 1 || page > db.total_page)
+            {
+                return;
+            }
+            db.curr_page = page;
+            db.Update(buttonArr);
+            pageLabel.Text = db.curr_page + " / " + db.total_page;
+        }
+
+        Button AddButton(string name, string text, int x, int y, int width, int height, EventHandler click)
+        {
+            Button b = new Button { Name = name, Text = text, Bounds = new Rectangle(x, y, width, height) };
             if (click != null)
             {
                 b.Click += click;

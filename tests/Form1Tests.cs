@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Emoji_Master.Tests
@@ -27,6 +28,43 @@ namespace Emoji_Master.Tests
                 Assert.Same(form.db.sp_thumb[keys[i]], form.buttonArr[i].BackgroundImage);
                 Assert.True(form.buttonArr[i].Enabled);
             }
+            form.Close();
+        }
+
+        static void Click(Form1 form, string name)
+        {
+            ((Button)form.Controls[name]).PerformClick();
+        }
+
+        [Fact]
+        public void CategoryAndPageButtonsFillTheGrid()
+        {
+            var form = Start();
+            var db = form.db;
+            Click(form, "next");
+            Assert.Equal("2 / 2", form.pageLabel.Text);
+            Assert.Same(db.sp_thumb[db.sp_keys[49]], form.buttonArr[0].BackgroundImage);
+            int shown = db.sp_keys.Count - 49;
+            Assert.All(form.buttonArr.Take(shown), b => Assert.True(b.Enabled));
+            Assert.All(form.buttonArr.Skip(shown), b => Assert.False(b.Enabled));
+
+            Click(form, "Flags");
+            Assert.Equal("1 / 1", form.pageLabel.Text);
+            Assert.Same(db.fl_thumb[db.fl_keys[0]], form.buttonArr[0].BackgroundImage);
+            form.Close();
+        }
+
+        [Fact]
+        public void PagingStopsAtFirstAndLastPage()
+        {
+            var form = Start();
+            Click(form, "previous");
+            Assert.Equal(1, form.db.curr_page);
+            Assert.Equal("1 / 2", form.pageLabel.Text);
+            Click(form, "next");
+            Click(form, "next");
+            Assert.Equal(2, form.db.curr_page);
+            Assert.Equal("2 / 2", form.pageLabel.Text);
             form.Close();
         }
 

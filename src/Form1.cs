@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -12,6 +13,8 @@ namespace Emoji_Master
     {
         internal EmoDB db = new EmoDB();
         internal Button[] buttonArr = new Button[49];
+        // ShowAlways: the keyboard is used while another window has the focus.
+        ToolTip tips = new ToolTip { ShowAlways = true };
         internal Label pageLabel = new Label { Bounds = new Rectangle(180, 310, 206, 28), TextAlign = ContentAlignment.MiddleCenter };
 
         public Form1(Thread splashThread)
@@ -38,6 +41,18 @@ namespace Emoji_Master
             AddButton("next", ">", 390, 310, 40, 28, (s, e) => ShowPage(db.curr_page + 1));
             this.Controls.Add(pageLabel);
             db.Init();
+            // "all" and then each loaded filter, three in a row under the categories.
+            string[] filters = new[] { "all" }.Concat(db.filters).ToArray();
+            for (int i = 0; i < filters.Length; i++)
+            {
+                string filter = filters[i];
+                Button b = AddButton("filter_" + filter, i == 0 ? "All" : "", 8 + i % 3 * 42, 268 + i / 3 * 40, 36, 36, (s, e) => { db.curr_filter = filter; ShowPage(1); });
+                if (i > 0)
+                {
+                    b.Image = db.filters_icon[filter];
+                    tips.SetToolTip(b, db.filters_name[filter]);
+                }
+            }
             ShowPage(1);
 
             // The splash may not have its window yet: wait for it, then close it on its own thread.

@@ -69,6 +69,31 @@ namespace Emoji_Master.Tests
         }
 
         [Fact]
+        public void FilterShowsItsKeysWhereItHasAFile()
+        {
+            var form = Start();
+            var db = form.db;
+            var keys = File.ReadLines(db.base_dir + "filter\\favourites\\filter_smileys_people.txt").ToList();
+            Click(form, "filter_favourites");
+            Assert.Equal("1 / 1", form.pageLabel.Text);
+            for (int i = 0; i < keys.Count; i++)
+            {
+                Assert.Same(db.sp_thumb[keys[i]], form.buttonArr[i].BackgroundImage);
+            }
+            Assert.False(form.buttonArr[keys.Count].Enabled);
+
+            Click(form, "Flags");
+            Assert.Same(db.fl_thumb[db.fl_keys[0]], form.buttonArr[0].BackgroundImage);
+            Assert.Equal(db.fl_keys.Count, form.buttonArr.Count(b => b.Enabled));
+
+            Click(form, "SmileysPeople");
+            Click(form, "filter_all");
+            Assert.Equal("1 / 2", form.pageLabel.Text);
+            Assert.Same(db.sp_thumb[db.sp_keys[0]], form.buttonArr[0].BackgroundImage);
+            form.Close();
+        }
+
+        [Fact]
         public void MissingThumbnailIsNamedInTheError()
         {
             string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());

@@ -16,6 +16,7 @@ namespace Emoji_Master
         // ShowAlways: the keyboard is used while another window has the focus.
         ToolTip tips = new ToolTip { ShowAlways = true };
         internal Label pageLabel = new Label { Bounds = new Rectangle(180, 310, 206, 28), TextAlign = ContentAlignment.MiddleCenter };
+        internal Label titleLabel = new Label { Bounds = new Rectangle(136, 344, 294, 24), TextAlign = ContentAlignment.MiddleCenter };
 
         public Form1(Thread splashThread)
         {
@@ -27,7 +28,7 @@ namespace Emoji_Master
             this.ClientSize = new Size(440, 372);
             for (int i = 0; i < buttonArr.Length; i++)
             {
-                buttonArr[i] = AddButton("emoji" + i, "", 136 + i % 7 * 42, 8 + i / 7 * 42, 40, 40, null);
+                buttonArr[i] = AddButton("emoji" + i, "", 136 + i % 7 * 42, 8 + i / 7 * 42, 40, 40, EmojiClick);
                 buttonArr[i].BackgroundImageLayout = ImageLayout.Center;
                 buttonArr[i].Tag = i;
             }
@@ -40,6 +41,7 @@ namespace Emoji_Master
             AddButton("previous", "<", 136, 310, 40, 28, (s, e) => ShowPage(db.curr_page - 1));
             AddButton("next", ">", 390, 310, 40, 28, (s, e) => ShowPage(db.curr_page + 1));
             this.Controls.Add(pageLabel);
+            this.Controls.Add(titleLabel);
             db.Init();
             // "all" and then each loaded filter, three in a row under the categories.
             string[] filters = new[] { "all" }.Concat(db.filters).ToArray();
@@ -79,13 +81,18 @@ namespace Emoji_Master
             pageLabel.Text = db.curr_page + " / " + db.total_page;
         }
 
+        // A grid button stands for the key at its index on the page shown now.
+        void EmojiClick(object sender, EventArgs e)
+        {
+            string key = db.curr_list[(int)((Button)sender).Tag];
+            Clipboard.SetText(db.curr_emo[key]);
+            titleLabel.Text = db.curr_title[key];
+        }
+
         Button AddButton(string name, string text, int x, int y, int width, int height, EventHandler click)
         {
             Button b = new Button { Name = name, Text = text, Bounds = new Rectangle(x, y, width, height) };
-            if (click != null)
-            {
-                b.Click += click;
-            }
+            b.Click += click;
             this.Controls.Add(b);
             return b;
         }

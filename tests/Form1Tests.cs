@@ -94,6 +94,24 @@ namespace Emoji_Master.Tests
         }
 
         [Fact]
+        public void EmojiClickGivesItsTextAndTitle()
+        {
+            var form = Start();
+            var db = form.db;
+            Click(form, "next");
+            form.buttonArr[2].PerformClick();
+            var data = File.ReadLines(db.base_dir + "smileys_people\\data\\" + db.sp_keys[51] + ".txt").ToList();
+            Assert.Equal(data[1], Clipboard.GetText());
+            Assert.Equal(data[0], form.titleLabel.Text);
+
+            Click(form, "Flags");
+            form.buttonArr[0].PerformClick();
+            Assert.Equal(db.fl_emo[db.fl_keys[0]], Clipboard.GetText());
+            Assert.Equal(db.fl_title[db.fl_keys[0]], form.titleLabel.Text);
+            form.Close();
+        }
+
+        [Fact]
         public void MissingThumbnailIsNamedInTheError()
         {
             string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -11,8 +12,14 @@ namespace Emoji_Master
     /// </summary>
     public class Form1 : Form
     {
+        [DllImport("user32.dll")]
+        static extern bool RegisterHotKey(IntPtr hWnd, int id, int fsModifiers, int vk);
+        [DllImport("user32.dll")]
+        static extern bool UnregisterHotKey(IntPtr hWnd, int id);
+
         internal EmoDB db = new EmoDB();
         internal Button[] buttonArr = new Button[49];
+        NotifyIcon trayIcon = new NotifyIcon();
         // ShowAlways: the keyboard is used while another window has the focus.
         ToolTip tips = new ToolTip { ShowAlways = true };
         internal Label pageLabel = new Label { Bounds = new Rectangle(180, 310, 206, 28), TextAlign = ContentAlignment.MiddleCenter };
@@ -57,6 +64,14 @@ namespace Emoji_Master
             }
             ShowPage(1);
 
+            // F8 and the tray icon bring the window back; minimizing hides it to the tray.
+            RegisterHotKey(this.Handle, 1, 0, (int)Keys.F8);
+            trayIcon.Icon = this.Icon;
+            trayIcon.Text = this.Text;
+            trayIcon.Visible = true;
+            trayIcon.Click += (s, e) => BringBack();
+            this.Resize += (s, e) => { if (this.WindowState == FormWindowState.Minimized) this.Hide(); };
+
             // The splash may not have its window yet: wait for it, then close it on its own thread.
             while (splashThread.IsAlive && (Program.splashForm == null || !Program.splashForm.IsHandleCreated))
             {
@@ -67,6 +82,33 @@ namespace Emoji_Master
                 Program.splashForm.Invoke(new MethodInvoker(Program.splashForm.Close));
             }
             splashThread.Join();
+        }
+
+        void BringBack()
+        {
+            this.Show();
+            if (this.WindowState == FormWindowState.Minimized)
+            {
+                this.WindowState = FormWindowState.Normal;
+            }
+            this.BringToFront();
+            this.Activate();
+        }
+
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == Constants.WM_HOTKEY_MSG_ID)
+            {
+                BringBack();
+            }
+            base.WndProc(ref m);
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            UnregisterHotKey(this.Handle, 1);
+            trayIcon.Dispose();
+            base.OnFormClosed(e);
         }
 
         // Shows that page of the current category and filter; a page out of 1 .. total_page changes nothing.

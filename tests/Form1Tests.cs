@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -108,6 +110,17 @@ namespace Emoji_Master.Tests
             form.buttonArr[0].PerformClick();
             Assert.Equal(db.fl_emo[db.fl_keys[0]], Clipboard.GetText());
             Assert.Equal(db.fl_title[db.fl_keys[0]], form.titleLabel.Text);
+            form.Close();
+        }
+
+        [Fact]
+        public void HotkeyMessageBringsTheWindowBack()
+        {
+            var form = Start();
+            form.Hide();
+            var hotkey = Message.Create(form.Handle, Constants.WM_HOTKEY_MSG_ID, (IntPtr)1, IntPtr.Zero);
+            typeof(Form1).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { hotkey });
+            Assert.True(form.Visible);
             form.Close();
         }
 

@@ -51,11 +51,11 @@ namespace Emoji_Master
             new Form().Dispose();
             // The splash runs its own message loop on a separate thread, so it keeps
             // painting while Form1 is built and loaded on the main thread.
-            Thread newWindowThread = new Thread(new ThreadStart(() =>
+            Thread newWindowThread = new Thread(() =>
             {
                 splashForm = new FormSplash();
                 Application.Run(splashForm);
-            }));
+            });
             // Windows Forms needs an STA thread, and a new thread is MTA unless this is
             // set before Start.
             newWindowThread.SetApartmentState(ApartmentState.STA);
@@ -76,9 +76,9 @@ namespace Emoji_Master
     }
     public static class Constants
     {
-        //
-        // Summary:
-        //     Message ID for the hotkey keypress message.
-        public const int WM_HOTKEY_MSG_ID = 786;
+        /// <summary>
+        /// Message ID for the hotkey keypress message.
+        /// </summary>
+        public const int WM_HOTKEY_MSG_ID = 0x0312;
     }
 }

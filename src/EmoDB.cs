@@ -332,7 +332,7 @@ namespace Emoji_Master
                 
                 // The image check comes before any Add, so a missing image leaves the three
                 // dictionaries in step for the keys already loaded.
-                if (!System.IO.File.Exists(img_name))
+                if (!File.Exists(img_name))
                 {
                     throw new FileNotFoundException("Couldn't find file - "+ img_name);
                 }
